@@ -112,11 +112,11 @@ namespace UnityEngine
 
         static bool Meet(Behaviour a, Behaviour b)
         {
-            var d = a.transform.position - b.transform.position;
             if (a.gameObject == b.gameObject)
             {
                 return false;
             }
+            var d = a.transform.position - b.transform.position;
             if (a is Collider2D p && b is Collider2D q)
             {
                 return d.x * d.x + d.y * d.y < (p.radius + q.radius) * (p.radius + q.radius);

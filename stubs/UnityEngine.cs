@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -342,7 +341,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main => Host.all.OfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.activeInHierarchy);
+        public static Camera main => Host.Live<Camera>().FirstOrDefault();
 
         // A 60 degree vertical field of view; the screen centre looks along forward.
         public Ray ScreenPointToRay(Vector3 p)
