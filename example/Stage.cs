@@ -7,9 +7,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The stage scene, built from the game's classes and wired as their fields say, and the typed
-/// commands that play it. Objects are made in the order their scripts must run: the talk before
-/// RuleControl, so the Space that presses the switch does not also skip its first line, and the
-/// enemy before RuleControl, so a death is handled in the frame it happens.
+/// commands that play it. The enemy is made before RuleControl, so its script runs first and a
+/// death is handled in the frame it happens; the talk runs after RuleControl.
 /// </summary>
 public class Stage
 {
@@ -56,9 +55,6 @@ public class Stage
         var box = switchBox.AddComponent<RecierverTestBox>();
         box.text = prompt = new GameObject("prompt");
         box.lightObjects = new[] { roomLights = new GameObject("room lights") };
-
-        talk = new GameObject("talk").AddComponent<Talk>();
-        talk.talks = new[] { "#Miyamori", "The lights are back!", "#You", "Stay close to me.", "#Miyamori", "Keep the torch charged." };
 
         miyamori = Make("miyamori", 3, 2);
         animator = miyamori.AddComponent<Animator>();
@@ -113,6 +109,8 @@ public class Stage
         startObject.AddComponent<start>();
 
         var rule = new GameObject("rule").AddComponent<RuleControl>();
+        talk = new GameObject("talk").AddComponent<Talk>();
+        talk.talks = new[] { "#Miyamori", "The lights are back!", "#You", "Stay close to me.", "#Miyamori", "Keep the torch charged." };
         rule.gameOverSceneName = "gameover";
         rule.playerMain = playerMain;
         rule.miyamoriMain = miyamoriMain;

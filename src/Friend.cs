@@ -52,7 +52,7 @@ public class Friend : MonoBehaviour
                 }
                 else
                 {
-                    Vector3 vec = distance / distance.magnitude * Mathf.Max(distance.magnitude, speedMax);
+                    Vector3 vec = distance / distance.magnitude * Mathf.Min(distance.magnitude, speedMax);
                     rigidbody.velocity = vec;
                 }
                 //方向

@@ -8,13 +8,14 @@ public class Talk : MonoBehaviour
     string nextText = "";
     int talkCount = 0;
     bool started = false;
+    int startFrame;
 
     void Update()
     {
         //スタートしていたら
         if (started)
         {
-            if (Input.GetKeyDown(KeyCode.Space))
+            if (Input.GetKeyDown(KeyCode.Space) && Time.frameCount != startFrame)
             {
                 // Space advances one line; past the last line IsEnd becomes true.
                 talkCount++;
@@ -38,6 +39,7 @@ public class Talk : MonoBehaviour
 
     public void StartTalk(){
         started = true;
+        startFrame = Time.frameCount;
     }
 
     public bool IsEnd()

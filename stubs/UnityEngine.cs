@@ -194,6 +194,7 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public static float Max(float a, float b) => Math.Max(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
+        public static float Min(float a, float b) => Math.Min(a, b);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
     }
 
@@ -214,6 +215,7 @@ namespace UnityEngine
     {
         public static float time => Host.frameCount * deltaTime;
         public static float deltaTime => 0.02f;
+        public static int frameCount => Host.frameCount;
     }
 
     public static class Screen

@@ -65,7 +65,7 @@ public class StageTests
         Assert.Equal(0, s.player.transform.position.z, 3);
         Assert.True(s.animator.GetBool("Yorokobi"));
         Assert.False(s.battery.activeSelf);
-        Run(s, "wait 0.5", "space", "space", "space");
+        Run(s, "wait 0.5", "space", "space", "space", "wait 0.02");
         Assert.Contains(s.teropp.text, Host.Labels);
         Assert.True(s.controller.enabled);
         Assert.True(s.lights.activeSelf);
@@ -233,6 +233,8 @@ public class StageTests
     public void J11_MiyamoriFollowsFacingWhereSheWalksAndComesToRest()
     {
         var s = Opened();
+        s.Run("wait 0.04");
+        Assert.Equal(3, s.miyamoriBody.velocity.magnitude, 3);
         s.Run("walk 0 -6");
         var v = s.miyamoriBody.velocity;
         Assert.True(v.magnitude > 0);
