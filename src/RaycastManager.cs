@@ -7,7 +7,7 @@ public class RaycastManager : MonoBehaviour
     //近い順に返す
     public static List<RaycastHit> GetHitObjets(Ray ray)
     {
-        List<RaycastHit> hogekkk = new List<RaycastHit>();
+        List<RaycastHit> hitList = new List<RaycastHit>();
         List<float> distList = new List<float>();
 
         // RaycastAll returns hits in no set order, hence the sort below.
@@ -15,21 +15,21 @@ public class RaycastManager : MonoBehaviour
 
         foreach (var hit in hitAll)
         {
-            hogekkk.Add(hit);
+            hitList.Add(hit);
             distList.Add(hit.distance);
         }
 
         //ソート
-        for (int i = 0; i < hogekkk.Count; i++)
+        for (int i = 0; i < hitList.Count; i++)
         {
             // Sorts ascending by distance: [3,1,2] becomes [1,3,2], then [1,2,3].
             for (int j = 0; j < i; j++)
             {
                 if (distList[i] < distList[j])
                 {
-                    var hit = hogekkk[i];
-                    hogekkk[i] = hogekkk[j];
-                    hogekkk[j] = hit;
+                    var hit = hitList[i];
+                    hitList[i] = hitList[j];
+                    hitList[j] = hit;
 
                     var dist = distList[i];
                     distList[i] = distList[j];
@@ -39,6 +39,6 @@ public class RaycastManager : MonoBehaviour
         }
 
         // No hits gives an empty list.
-        return hogekkk;
+        return hitList;
     }
 }
