@@ -10,7 +10,7 @@ public class HitCollider : MonoBehaviour
 
     public bool IsHit
     {
-        get { return (dict.Count == 0) ? false : true; }
+        get { return (hitList.Count == 0) ? false : true; }
     }
     public Collision HitCollision
     {
@@ -19,18 +19,18 @@ public class HitCollider : MonoBehaviour
     }
     public List<Collision> HitCollisions
     {
-        get { return dict; }
+        get { return hitList; }
     }
 
     Dictionary<Collider, int> counter = new Dictionary<Collider, int>();
-    List<Collision> dict = new List<Collision>();
+    List<Collision> hitList = new List<Collision>();
 
     void Update()
     {
         // Drops entries whose collider has been destroyed.
-        for (int i = 0; i < dict.Count; i++){ 
-            if(dict[i].collider == null){
-                dict.RemoveAt(i);
+        for (int i = 0; i < hitList.Count; i++){ 
+            if(hitList[i].collider == null){
+                hitList.RemoveAt(i);
                 i--;
             }
         }
@@ -40,7 +40,7 @@ public class HitCollider : MonoBehaviour
     {
         // Counts enter events per collider and keeps only its first Collision, so a collider
         // leaves once every contact has exited.
-        if (!counter.ContainsKey(other.collider)) { dict.Add(other);  counter.Add(other.collider, 0); }
+        if (!counter.ContainsKey(other.collider)) { hitList.Add(other);  counter.Add(other.collider, 0); }
         counter[other.collider]++;
     }
 
@@ -52,11 +52,11 @@ public class HitCollider : MonoBehaviour
         {
             counter.Remove(other.collider);
 
-            for (int i = 0; i < dict.Count; i++)
+            for (int i = 0; i < hitList.Count; i++)
             {
-                if (dict[i].collider == other.collider)
+                if (hitList[i].collider == other.collider)
                 {
-                    dict.RemoveAt(i);
+                    hitList.RemoveAt(i);
                     i--;
                 }
             }

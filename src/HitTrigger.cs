@@ -6,7 +6,7 @@ public class HitTrigger : MonoBehaviour
 
     public bool IsHit
     {
-        get { return (dict.Count == 0) ? false : true; }
+        get { return (hitList.Count == 0) ? false : true; }
     }
     public Collider HitCollider
     {
@@ -15,10 +15,10 @@ public class HitTrigger : MonoBehaviour
     }
     public List<Collider> HitColliders
     {
-        get { return dict; }
+        get { return hitList; }
     }
     Dictionary<Collider, int> counter = new Dictionary<Collider, int>();
-    List<Collider> dict = new List<Collider>();
+    List<Collider> hitList = new List<Collider>();
 
     void Update()
     {
@@ -27,7 +27,7 @@ public class HitTrigger : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         // Counts enters per collider, so it is removed only after each matching exit.
-        if (! counter.ContainsKey(other)) { dict.Add(other); counter.Add(other, 0); }
+        if (! counter.ContainsKey(other)) { hitList.Add(other); counter.Add(other, 0); }
         counter[other]++;
     }
 
@@ -38,7 +38,7 @@ public class HitTrigger : MonoBehaviour
         if (counter[other] == 0)
         {
             counter.Remove(other);
-            dict.Remove(other);
+            hitList.Remove(other);
         }
     }
 }

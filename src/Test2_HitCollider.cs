@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 public class Test2_HitCollider : MonoBehaviour {
 	Dictionary<Collider2D, int> counter = new Dictionary<Collider2D, int>();
-	List<Collision2D> dict = new List<Collision2D>();
+	List<Collision2D> hitList = new List<Collision2D>();
 	
 	public bool IsHit {
 		get {
-			return dict.Count == 0 ? false : true;
+			return hitList.Count == 0 ? false : true;
 		}
 	}
 
@@ -17,14 +17,14 @@ public class Test2_HitCollider : MonoBehaviour {
 	}
 
 	public List<Collision2D> HitCollisions {
-		get { return dict; }
+		get { return hitList; }
 	}
 
 	void Update(){
-		for (int i = 0; i < dict.Count; ++i){
-			if (dict[i].collider == null){
+		for (int i = 0; i < hitList.Count; ++i){
+			if (hitList[i].collider == null){
 				// コリジョン削除済み
-				dict.RemoveAt(i);
+				hitList.RemoveAt(i);
 				// Step back so the entry shifted into slot i is also checked.
 				--i;
 			}
@@ -35,7 +35,7 @@ public class Test2_HitCollider : MonoBehaviour {
 		// One entry per collider; the count keeps it listed through repeated contacts until every
 		// exit arrives.
 		if (!counter.ContainsKey(other.collider)){
-			dict.Add(other); // ヒットしたコリジョンの記録
+			hitList.Add(other); // ヒットしたコリジョンの記録
 			counter.Add(other.collider, 0); // ヒットしたコリジョンの参照カウンタ
 		}
 		++counter[other.collider];
@@ -46,9 +46,9 @@ public class Test2_HitCollider : MonoBehaviour {
 		if (counter[other.collider] == 0){ // 参照が無くなったら消去
 			counter.Remove(other.collider);
 
-			for (int i = 0; i < dict.Count; ++i){ // 記録から削除
-				if (dict[i].collider == other.collider){
-					dict.RemoveAt(i);
+			for (int i = 0; i < hitList.Count; ++i){ // 記録から削除
+				if (hitList[i].collider == other.collider){
+					hitList.RemoveAt(i);
 					--i;
 				}
 			}

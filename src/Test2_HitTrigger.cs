@@ -6,11 +6,11 @@ using System.Collections.Generic;
 /// </summary>
 public class Test2_HitTrigger : MonoBehaviour {
 	Dictionary<Collider2D, int> counter = new Dictionary<Collider2D, int>();
-	List<Collider2D> dict = new List<Collider2D>();
+	List<Collider2D> hitList = new List<Collider2D>();
 	
 	public bool IsHit {
 		get {
-			return dict.Count == 0 ? false : true;
+			return hitList.Count == 0 ? false : true;
 		}
 	}
 	
@@ -20,7 +20,7 @@ public class Test2_HitTrigger : MonoBehaviour {
 	}
 	
 	public List<Collider2D> HitColliders {
-		get { return dict; }
+		get { return hitList; }
 	}
 	
 	void Update(){
@@ -30,7 +30,7 @@ public class Test2_HitTrigger : MonoBehaviour {
 		// Repeated enters only raise the count; the collider stays listed until exits bring it to
 		// zero.
 		if (!counter.ContainsKey(other)){
-			dict.Add(other); // ヒットしたコリジョンの記録
+			hitList.Add(other); // ヒットしたコリジョンの記録
 			counter.Add(other, 0); // ヒットしたコリジョンの参照カウンタ
 		}
 		++counter[other];
@@ -40,7 +40,7 @@ public class Test2_HitTrigger : MonoBehaviour {
 		--counter[other];
 		if (counter[other] == 0){ // 参照が無くなったら消去
 			counter.Remove(other);
-			dict.Remove(other);
+			hitList.Remove(other);
 		}
 	}
 }
