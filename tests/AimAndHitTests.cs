@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>J2 and J13, on objects set up as a scene would hold them and run by the frame.</summary>
+/// <summary>Aim and hit tracking, on objects set up as a scene would hold them and run by the frame.</summary>
 public class AimAndHitTests
 {
     static GameObject At(string name, float x, float y, float z)

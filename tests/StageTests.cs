@@ -3,7 +3,7 @@ using Novel;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J1 and J3–J12, through the example's stage and its commands.</summary>
+/// <summary>The stage jobs, through the example's stage and its commands.</summary>
 public class StageTests
 {
     static Stage Play(params string[] commands)
@@ -37,7 +37,7 @@ public class StageTests
     }
 
     [Fact]
-    public void J1_ClickingStartPlaysThePrologue()
+    public void ClickingStartPlaysThePrologue()
     {
         Play("click");
         Assert.Equal("wide/prologue", NovelSingleton.StatusManager.scenario);
@@ -45,7 +45,7 @@ public class StageTests
     }
 
     [Fact]
-    public void J3_SwitchShowsItsPromptWhileAimedAndSpaceThenLightsTheRoom()
+    public void SwitchShowsItsPromptWhileAimedAndSpaceThenLightsTheRoom()
     {
         var s = Play("space");
         Assert.False(s.roomLights.activeSelf);
@@ -59,7 +59,7 @@ public class StageTests
     }
 
     [Fact]
-    public void J4_PressingTheSwitchRunsTheOpeningEvent()
+    public void PressingTheSwitchRunsTheOpeningEvent()
     {
         var s = Play("turn 90", "space", "walk 0 1");
         Assert.Equal(0, s.player.transform.position.z, 3);
@@ -76,7 +76,7 @@ public class StageTests
     }
 
     [Fact]
-    public void J5_TalkShowsSpeakerAndLineAndAdvancesOnSpace()
+    public void TalkShowsSpeakerAndLineAndAdvancesOnSpace()
     {
         var s = Play("turn 90", "space", "wait 0.5");
         Assert.Equal(new[] { "Miyamori", "The lights are back!" }, Host.Labels);
@@ -99,7 +99,7 @@ public class StageTests
     }
 
     [Fact]
-    public void J6_CaptionShowsForItsTime()
+    public void CaptionShowsForItsTime()
     {
         var s = Opened();
         s.Run("wait 2.9");
@@ -109,7 +109,7 @@ public class StageTests
     }
 
     [Fact]
-    public void J7_TorchDrainsToZeroWithTruncatedPercentageAndLightsOff()
+    public void TorchDrainsToZeroWithTruncatedPercentageAndLightsOff()
     {
         var s = Opened();
         s.playerMain.enargy.enargy = 0.437f;
@@ -136,7 +136,7 @@ public class StageTests
     }
 
     [Fact]
-    public void J8_ChargeStationRechargesAndRelightsTheTorch()
+    public void ChargeStationRechargesAndRelightsTheTorch()
     {
         var s = Opened();
         s.playerMain.enargy.enargy = 0;
@@ -146,7 +146,7 @@ public class StageTests
     }
 
     [Fact]
-    public void J9_EnemyChasesOnceSetOffAndStopsWhileLit()
+    public void EnemyChasesOnceSetOffAndStopsWhileLit()
     {
         var s = Opened();
         s.Run("wait 1");
@@ -201,7 +201,7 @@ public class StageTests
     }
 
     [Fact]
-    public void J10_DeathShowsGameOverAndLoadsItsScene()
+    public void DeathShowsGameOverAndLoadsItsScene()
     {
         var s = Killed();
         Assert.True(s.gameOver.activeSelf);
@@ -230,7 +230,7 @@ public class StageTests
     }
 
     [Fact]
-    public void J11_MiyamoriFollowsFacingWhereSheWalksAndComesToRest()
+    public void MiyamoriFollowsFacingWhereSheWalksAndComesToRest()
     {
         var s = Opened();
         s.Run("wait 0.04");
@@ -246,7 +246,7 @@ public class StageTests
     }
 
     [Fact]
-    public void J12_ExitLoadsTheNextScene()
+    public void ExitLoadsTheNextScene()
     {
         var s = Play("walk 0 -4");
         Assert.Null(Application.loadedLevelName);
